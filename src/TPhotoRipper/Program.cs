@@ -1,0 +1,22 @@
+using System;
+using System.Windows.Forms;
+using TPhotoRipperPlugInSDK;
+
+namespace TPhotoRipper
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            // These must run before any form is created.
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new FormMain());
+        }
+
+    }
+}
