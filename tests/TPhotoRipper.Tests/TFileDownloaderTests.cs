@@ -30,7 +30,7 @@ namespace TPhotoRipper.Tests
         {
             using (TestServer server = new TestServer())
             {
-                server.Files["/page.html"] = Page;
+                server.Files["/slow.html"] = Page;
                 UIThread.Run(delegate
                 {
                     List<string> events = new List<string>();
@@ -38,8 +38,9 @@ namespace TPhotoRipper.Tests
                     string dest = Path.GetTempFileName();
                     Assert.False(downloader.RestartDownload());
 
-                    Assert.True(downloader.StartDownload(server.Url + "page.html", dest, "session=7", server.Url));
-                    Assert.False(downloader.StartDownload(server.Url + "page.html", dest, string.Empty, string.Empty));
+                    Assert.True(downloader.StartDownload(server.Url + "slow.html", dest, "session=7", server.Url));
+                    Assert.False(downloader.StartDownload(server.Url + "slow.html", dest, string.Empty, string.Empty));
+                    server.Gate.Set();
                     Assert.True(UIThread.WaitFor(() => downloader.status == E_FILEDOWNLOADER_STATUS.DONE));
                     Assert.Equal("start RUNNING", events[0]);
                     Assert.Contains("progress RUNNING", events);
