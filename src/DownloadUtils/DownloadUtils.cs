@@ -297,14 +297,14 @@ namespace DownloadUtils
                 newClient.Headers.Set("Cookie", task.Cookie);
 
                 // Both a user name and a password are needed for explicit credentials; otherwise
-                // the Windows logon credentials are sent.
+                // none are sent, neither the Windows logon's nor those of the client's last task.
                 if (task.Username != string.Empty && task.Password != string.Empty)
                 {
                     newClient.Credentials = new NetworkCredential(task.Username, task.Password);
                 }
                 else
                 {
-                    newClient.UseDefaultCredentials = true;
+                    newClient.Credentials = null;
                 }
                 
                 // The download is started before the task is recorded in _runningTask, so the
