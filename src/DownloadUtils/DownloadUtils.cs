@@ -309,8 +309,17 @@ namespace DownloadUtils
                 
                 // The download is started before the task is recorded in _runningTask, so the
                 // table entry must exist by the time a progress or completion event fires on this
-                // thread.
-                newClient.DownloadFileAsync(new Uri(task.SrcURL), task.DestPath);
+                // thread. A source that is no absolute URL fails its task like a folder that cannot
+                // be created.
+                try
+                {
+                    newClient.DownloadFileAsync(new Uri(task.SrcURL), task.DestPath);
+                }
+                catch (Exception e)
+                {
+                    task.OnDownloadError(e.Message);
+                    continue;
+                }
 
                 try
                 {

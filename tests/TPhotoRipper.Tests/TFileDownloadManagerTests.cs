@@ -93,7 +93,7 @@ namespace TPhotoRipper.Tests
         }
 
         [Fact]
-        public void TaskWhoseFolderCannotBeCreatedFailsAndTheNextStarts()
+        public void TasksWhoseFolderCannotBeCreatedOrWhoseSourceIsNoURLFailAndTheNextStarts()
         {
             Run(1, delegate (TestServer server, ListView list, TFileDownloadManager manager, string folder)
             {
@@ -101,16 +101,18 @@ namespace TPhotoRipper.Tests
                 string aFile = Path.Combine(folder, "file");
                 File.WriteAllText(aFile, string.Empty);
 
-                // The one client is busy, so both tasks wait for the same AssignTask.
+                // The one client is busy, so all three tasks wait for the same AssignTask.
                 Add(list, manager, new DownloadListViewItem(server.Url + "slow.jpg", Path.Combine(folder, "slow.jpg")));
                 DownloadListViewItem blocked = Add(list, manager, new DownloadListViewItem(server.Url + "a.jpg", Path.Combine(aFile, "sub", "a.jpg")));
+                DownloadListViewItem noURL = Add(list, manager, new DownloadListViewItem("a.jpg", Path.Combine(folder, "b.jpg")));
                 Add(list, manager, new DownloadListViewItem(server.Url + "a.jpg", Path.Combine(folder, "a.jpg")));
                 server.Gate.Set();
 
-                Assert.True(UIThread.WaitFor(() => list.Items.Count == 1));
-                Assert.Same(blocked, list.Items[0]);
+                Assert.True(UIThread.WaitFor(() => list.Items.Count == 2));
+                Assert.Equal(new ListViewItem[] { blocked, noURL }, list.Items.Cast<ListViewItem>().ToArray());
                 Assert.Equal(E_FILEDOWNLOADER_TASK_STATUS.ERROR, blocked.DownloaderStatus);
                 Assert.NotEqual(string.Empty, blocked.SubItems[MSG].Text);
+                Assert.Equal(E_FILEDOWNLOADER_TASK_STATUS.ERROR, noURL.DownloaderStatus);
                 Assert.Equal(Photo, File.ReadAllBytes(Path.Combine(folder, "a.jpg")));
             });
         }
