@@ -375,7 +375,7 @@ namespace DownloadUtils
 
         /// <summary>
         /// Returns false while a download is in progress; the start event is raised synchronously
-        /// before returning, so a handler must be attached.
+        /// before returning. An event without a handler is not raised.
         /// </summary>
         public bool StartDownload(string srcURL, string destPath, string cookie, string referer)
         {
@@ -395,7 +395,8 @@ namespace DownloadUtils
             _client.DownloadFileAsync(new System.Uri(_src), _dest);
 
             _status = E_FILEDOWNLOADER_STATUS.RUNNING;
-            OnDownloadStart(this);
+            if (OnDownloadStart != null)
+                OnDownloadStart(this);
             return true;
         }
 
@@ -438,17 +439,20 @@ namespace DownloadUtils
             if (e.Cancelled)
             {
                 _status = E_FILEDOWNLOADER_STATUS.CANCELED;
-                OnDownloadCanceled(this);
+                if (OnDownloadCanceled != null)
+                    OnDownloadCanceled(this);
             }
             else if (e.Error != null)
             {
                 _status = E_FILEDOWNLOADER_STATUS.ERROR;
-                OnDownloadError(this, e.Error.Message);
+                if (OnDownloadError != null)
+                    OnDownloadError(this, e.Error.Message);
             }
             else
             {
                 _status = E_FILEDOWNLOADER_STATUS.DONE;
-                OnDownloadComplete(this);
+                if (OnDownloadComplete != null)
+                    OnDownloadComplete(this);
             }
         }
 
@@ -458,7 +462,8 @@ namespace DownloadUtils
             _totalBytesToReceive = e.TotalBytesToReceive;
             _progressPercentage = e.ProgressPercentage;
 
-            OnProgressChanged(this);
+            if (OnProgressChanged != null)
+                OnProgressChanged(this);
         }
         #endregion
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading;
 using DownloadUtils;
 using Xunit;
 
@@ -11,8 +12,7 @@ namespace TPhotoRipper.Tests
         private static readonly byte[] Page = Encoding.ASCII.GetBytes("<html>a gallery</html>");
 
         /// <summary>
-        /// Every event handler is attached, as the downloader needs; each appends its name and the
-        /// status it saw.
+        /// Every event handler is attached; each appends its name and the status it saw.
         /// </summary>
         private static TFileDownloader NewDownloader(List<string> events)
         {
@@ -80,6 +80,31 @@ namespace TPhotoRipper.Tests
                     Assert.True(UIThread.WaitFor(() => downloader.status == E_FILEDOWNLOADER_STATUS.CANCELED));
                     Assert.Equal("canceled CANCELED", events[events.Count - 1]);
                 });
+            }
+        }
+
+        /// <summary>
+        /// Off the UI thread xunit's own context takes the events; a throw in one fails the test,
+        /// and the test ends only after the last event.
+        /// </summary>
+        [Fact]
+        public void RaisesNoEventThatHasNoHandler()
+        {
+            using (TestServer server = new TestServer())
+            {
+                server.Files["/slow.html"] = new byte[65536];
+                TFileDownloader downloader = new TFileDownloader();
+                string dest = Path.GetTempFileName();
+
+                Assert.True(downloader.StartDownload(server.Url + "slow.html", dest, string.Empty, string.Empty));
+                Assert.True(SpinWait.SpinUntil(() => downloader.ByteReceived > 0, 15000));
+                downloader.CancelDownload();
+                Assert.True(SpinWait.SpinUntil(() => downloader.status == E_FILEDOWNLOADER_STATUS.CANCELED, 15000));
+
+                Assert.True(downloader.RestartDownload());
+                server.Gate.Set();
+                Assert.True(SpinWait.SpinUntil(() => downloader.status == E_FILEDOWNLOADER_STATUS.DONE, 15000));
+                Assert.True(downloader.StartDownload(server.Url + "missing.html", dest, string.Empty, string.Empty));
             }
         }
     }
