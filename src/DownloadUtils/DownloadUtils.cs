@@ -554,7 +554,7 @@ namespace DownloadUtils
 
         private void Init()
         {
-            this.StateImageIndex = 0;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.WAITING;
 
             _referer = string.Empty;
             _cookie = string.Empty;
@@ -594,7 +594,7 @@ namespace DownloadUtils
         public void OnDownloadStart()
         {
             _startTick = Environment.TickCount;
-            this.StateImageIndex = 1;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.RUNNING;
         }
 
         public void OnDownloadProgressChanged(DownloadProgressChangedEventArgs e)
@@ -608,18 +608,18 @@ namespace DownloadUtils
 
         public void OnDownloadComplete()
         {
-            this.StateImageIndex = 2;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.DONE;
         }
 
         public void OnDownloadCanceled()
         {
-            this.StateImageIndex = 4;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.CANCELED;
         }
 
         public void OnDownloadError(string errMsg)
         {
             this.SubItems[(int)E_DOWNLOADLIST_ITEM_INDEX.MSG].Text = errMsg;
-            this.StateImageIndex = 3;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.ERROR;
         }
 
         /// <summary>
@@ -627,7 +627,7 @@ namespace DownloadUtils
         /// </summary>
         public void OnTaskRemoved()
         {
-            this.StateImageIndex = 0;
+            this.StateImageIndex = (int)E_FILEDOWNLOADER_TASK_STATUS.WAITING;
             this.Remove();
         }
 
@@ -702,9 +702,8 @@ namespace DownloadUtils
 
         public E_FILEDOWNLOADER_TASK_STATUS DownloaderStatus
         {
-            // StateImageIndex doubles as the task status: the enum order WAITING=0, RUNNING=1,
-            // DONE=2, ERROR=3, CANCELED=4 must match the indices set in the On* handlers, so
-            // reordering either breaks status lookups.
+            // StateImageIndex doubles as the task status: the On* handlers set it to the enum's
+            // values, so the enum order is also the order of the state images.
             get { return (E_FILEDOWNLOADER_TASK_STATUS)this.StateImageIndex; }
         }
     }
