@@ -145,7 +145,7 @@ namespace DownloadUtils
         private object _sync;
         
         /// <summary>
-        /// Builds exactly aMaxClient clients sharing the same two handlers; a value of 0 or less
+        /// Builds exactly aMaxClient clients sharing the same two handlers; a negative value
         /// never matches Count and the loop does not end.
         /// </summary>
         public TFileDownloadManager(int aMaxClient)
